@@ -1,0 +1,9 @@
+namespace IRImageView
+{
+    public class MyTools
+    {
+        public MyTools()
+        {
+        }
+    }
+}
