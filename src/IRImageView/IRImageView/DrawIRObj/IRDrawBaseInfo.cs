@@ -198,7 +198,7 @@ namespace IRImageView.DrawIRObj
             {
                 MyPoint mypoint = userAddPoint[i];
                 graphics2.AddEllipse(mypoint.X,mypoint.Y, recsize, recsize);
-                bool flag = graphics.IsVisible(x, y) || graphics2.IsOutlineVisible(x, y, pen);
+                bool flag = graphics2.IsVisible(x, y) || graphics2.IsOutlineVisible(x, y, pen);
                 if (flag)
                 {
                     pst = PointSelectType.Point;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using IRMeterLibrary;
 using System.Drawing.Imaging;
 using IRImageView.DrawIRObj;
 

@@ -348,7 +348,7 @@ namespace IRImageView
             }
             else
             {
-                if (imageShowType != ImageShowType.UpOnly && showDrawObj)//用于显示选择框
+                if (imageShowType != 1 && showDrawObj)//用于显示选择框
                 {
                     float datax = (float)((e.X - IrImageRect.Left) / IrImageRect.Width * iRImageWith);
                     float datay = (float)((e.Y - IrImageRect.Top) / IrImageRect.Height * irImageHight);
@@ -364,7 +364,7 @@ namespace IRImageView
             if (obj == null || obj.Islock)
             {
                 selectobj = null;
-                if (imageShowType != ImageShowType.UpOnly && Image != null && iRImage != null)
+                if (imageShowType != 1 && Image != null && iRImage != null)
                     this.Cursor = Cursors.Cross;
                 else
                     this.Cursor = Cursors.Default;
