@@ -10,6 +10,7 @@ namespace IRImageView.DrawIRObj
     public class IRMulLineObj : IRDrawBaseObj
     {
         private List<Point> pointlist;
+        private IRLineObj segment = new IRLineObj();//用于计算每一段线段
 
         public IRMulLineObj()
         {
@@ -62,7 +63,25 @@ namespace IRImageView.DrawIRObj
         /// <returns></returns>
         public override List<PointF> getAllPoint()
         {
+            if (allpoint == null)
+                allpoint = new List<PointF>();
+            allpoint.Clear();
+            for (int i = 1; i < pointlist.Count; i++)
+            {
+                allpoint.AddRange(getSegmentPoint(i));
+            }
             return base.getAllPoint();
+        }
+        /// <summary>
+        /// 将第index-1点到第index点的线段设置到直线对象上，并获取其点集
+        /// </summary>
+        /// <param name="index"></param>
+        /// <returns></returns>
+        private List<PointF> getSegmentPoint(int index)
+        {
+            segment.Recsize = recsize;
+            segment.setLine(pointlist[index - 1].X, pointlist[index - 1].Y, pointlist[index].X, pointlist[index].Y);
+            return segment.getAllPoint();
         }
         /// <summary>
         /// 判断传入的点是否在图形上
@@ -72,7 +91,17 @@ namespace IRImageView.DrawIRObj
         /// <returns></returns>
         public override bool isContainsPoint(float x, float y)
         {
-            return base.isContainsPoint(x, y);
+            for (int i = 1; i < pointlist.Count; i++)
+            {
+                getSegmentPoint(i);
+                if (segment.isContainsPoint(x, y))
+                {
+                    _pointRect = PointRect.Move;
+                    return true;
+                }
+            }
+            _pointRect = PointRect.None;
+            return false;
         }
     }
 }

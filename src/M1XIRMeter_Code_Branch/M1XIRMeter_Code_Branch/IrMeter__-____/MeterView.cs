@@ -83,7 +83,7 @@ namespace IRImageView {
             this.DoubleBuffered = true;
             rectMaxMinObj = new RectMaxMinObj();
             try {
-                lockbmp = (Bitmap)Image.FromFile(Environment.CurrentDirectory + "\\drawobj_lock.png");
+                lockbmp = (Bitmap)Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "drawobj_lock.png"));
             } catch (Exception) {
             }
         }
