@@ -8,6 +8,16 @@ using Xunit;
 /// </summary>
 public class ShapeTests
 {
+    /// <summary>
+    /// 命中测试报告的选中点；命中与否要和它是否为 None 一致
+    /// </summary>
+    private static PointRect hit(IRDrawBaseObj obj, float x, float y)
+    {
+        bool contained = obj.isContainsPoint(x, y);
+        Assert.Equal(obj.PointRect != PointRect.None, contained);
+        return obj.PointRect;
+    }
+
     [Fact]
     public void PointIsOnePixelAndHitWithinItsDot()
     {
@@ -15,10 +25,8 @@ public class ShapeTests
         point.setPoint(10, 20);
 
         Assert.Equal(new[] { new PointF(10, 20) }, point.getAllPoint());
-        Assert.True(point.isContainsPoint(11, 21));
-        Assert.Equal(PointRect.Move, point.PointRect);
-        Assert.False(point.isContainsPoint(15, 20));
-        Assert.Equal(PointRect.None, point.PointRect);
+        Assert.Equal(PointRect.Move, hit(point, 11, 21));
+        Assert.Equal(PointRect.None, hit(point, 15, 20));
     }
 
     [Fact]
@@ -30,14 +38,10 @@ public class ShapeTests
 
         line.setLine(0, 20, 0, 0);
         Assert.Equal(21, line.getAllPoint().Count);
-        Assert.True(line.isContainsPoint(1, 1));
-        Assert.Equal(PointRect.Point2, line.PointRect);
-        Assert.True(line.isContainsPoint(1, 19));
-        Assert.Equal(PointRect.Point1, line.PointRect);
-        Assert.True(line.isContainsPoint(1, 10));
-        Assert.Equal(PointRect.Move, line.PointRect);
-        Assert.False(line.isContainsPoint(5, 10));
-        Assert.Equal(PointRect.None, line.PointRect);
+        Assert.Equal(PointRect.Point2, hit(line, 1, 1));
+        Assert.Equal(PointRect.Point1, hit(line, 1, 19));
+        Assert.Equal(PointRect.Move, hit(line, 1, 10));
+        Assert.Equal(PointRect.None, hit(line, 5, 10));
     }
 
     [Fact]
@@ -54,10 +58,7 @@ public class ShapeTests
         var hits = new[] { new PointF(10, 10), new PointF(30, 10), new PointF(10, 30), new PointF(30, 30), new PointF(10, 20), new PointF(20, 10), new PointF(30, 20), new PointF(20, 30), new PointF(20, 20), new PointF(40, 20) };
         var expected = new[] { PointRect.Point1, PointRect.Point2, PointRect.Point3, PointRect.Point4, PointRect.PointRecLeft, PointRect.PointRecTop, PointRect.PointRecRight, PointRect.PointRecBottom, PointRect.Move, PointRect.None };
         for (int i = 0; i < hits.Length; i++)
-        {
-            Assert.Equal(expected[i] != PointRect.None, rect.isContainsPoint(hits[i].X, hits[i].Y));
-            Assert.Equal(expected[i], rect.PointRect);
-        }
+            Assert.Equal(expected[i], hit(rect, hits[i].X, hits[i].Y));
     }
 
     [Fact]
@@ -67,12 +68,9 @@ public class ShapeTests
         ptp.setLine(0, 0, 20, 0);
 
         Assert.Equal(new[] { new PointF(0, 0), new PointF(20, 0) }, ptp.getAllPoint());
-        Assert.True(ptp.isContainsPoint(19, 1));
-        Assert.Equal(PointRect.Point2, ptp.PointRect);
-        Assert.True(ptp.isContainsPoint(10, 1));
-        Assert.Equal(PointRect.Move, ptp.PointRect);
-        Assert.False(ptp.isContainsPoint(10, 6));
-        Assert.Equal(PointRect.None, ptp.PointRect);
+        Assert.Equal(PointRect.Point2, hit(ptp, 19, 1));
+        Assert.Equal(PointRect.Move, hit(ptp, 10, 1));
+        Assert.Equal(PointRect.None, hit(ptp, 10, 6));
     }
 
     [Fact]
@@ -88,11 +86,8 @@ public class ShapeTests
         Assert.Contains(new PointF(5, 0), points);
         Assert.Contains(new PointF(10, 5), points);
 
-        Assert.True(mulLine.isContainsPoint(5, 1));
-        Assert.Equal(PointRect.Move, mulLine.PointRect);
-        Assert.True(mulLine.isContainsPoint(11, 5));
-        Assert.Equal(PointRect.Move, mulLine.PointRect);
-        Assert.False(mulLine.isContainsPoint(5, 8));
-        Assert.Equal(PointRect.None, mulLine.PointRect);
+        Assert.Equal(PointRect.Move, hit(mulLine, 5, 1));
+        Assert.Equal(PointRect.Move, hit(mulLine, 11, 5));
+        Assert.Equal(PointRect.None, hit(mulLine, 5, 8));
     }
 }
