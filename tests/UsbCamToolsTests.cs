@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using DirectShowLib;
 using IRImageView;
 using Xunit;
 
@@ -13,6 +14,7 @@ public class UsbCamToolsTests
 
         Assert.Empty(tools.getDevices());
         tools.openDevice(0);
+        Assert.ThrowsAny<Exception>(() => tools.CaptureVideo(new DsDevice()));
     }
 
     [Fact]

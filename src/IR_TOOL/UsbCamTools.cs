@@ -117,6 +117,7 @@ namespace IRImageView
 
                 // 枚举出pin的分辨率
                 List<VideoInfoHeader> resolutionList = GetResolutionsAvailable(pinCap);
+                Marshal.ReleaseComObject(pinCap);
                 // 我们获取第一个分辨率，一般为这个格式所支持最大的分辨率
                 VideoInfoHeader maxResolution = resolutionList[0];
                 foreach (VideoInfoHeader header in resolutionList)
@@ -127,6 +128,8 @@ namespace IRImageView
                         break;
                     }
                 }
+                // 将选中的分辨率和帧率设置到pin上
+                SetConfigParams(this.captureGraphBuilder, capFilter, _previewFPS, _previewWidth, _previewHeight, maxResolution);
 
                 // 将capfilter和grabber连接起来
                 hr = this.captureGraphBuilder.RenderStream(PinCategory.Preview,
@@ -149,6 +152,7 @@ namespace IRImageView
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
             finally
             {
@@ -280,7 +284,7 @@ namespace IRImageView
             // if overriding the framerate, set the frame rate
             if (iFrameRate > 0)
             {
-                v.AvgTimePerFrame = 10000000 / iFrameRate;
+                header.AvgTimePerFrame = 10000000 / iFrameRate;
             }
             // if overriding the width, set the width
             if (iWidth > 0)
@@ -331,6 +335,8 @@ namespace IRImageView
 
             // Grab the size info
             VideoInfoHeader videoInfoHeader = (VideoInfoHeader)Marshal.PtrToStructure(media.formatPtr, typeof(VideoInfoHeader));
+            _previewWidth = videoInfoHeader.BmiHeader.Width;
+            _previewHeight = videoInfoHeader.BmiHeader.Height;
             _previewStride = _previewWidth * (videoInfoHeader.BmiHeader.BitCount / 8);
 
             DsUtils.FreeAMMediaType(media);

@@ -60,6 +60,7 @@ namespace IRImageView
                         Bitmap bmp = SetBitmapAlpha(IRtransparencyImage, 255);
                         //用画布画出bitmap
                         canvas.DrawImage(bmp, imagerect.X, imagerect.Y);
+                        bmp.Dispose();
                     }
                     if (showDrawObj)//绘制测温对象
                     {
@@ -88,6 +89,7 @@ namespace IRImageView
                         {
                             Bitmap bmp = CutImageTransparent(IRtransparencyImage, (int)(IRtransparencyImage.Width * 0.2), (int)(IRtransparencyImage.Height * 0.2), (int)(IRtransparencyImage.Width * 0.6), (int)(IRtransparencyImage.Height * 0.6));
                             canvas.DrawImage(bmp, (int)(imagerect.Width * 0.2) + imagerect.X - imagexoffset, (int)(imagerect.Height * 0.2) + imagerect.Y - imageyoffset);
+                            bmp.Dispose();
                         }
                     }
                     if (showDrawObj)//绘制测温对象
@@ -366,6 +368,7 @@ namespace IRImageView
                 graphicspath.AddEllipse(x_startNew - drawClickRec / 2, y_startNew - drawClickRec / 2, drawClickRec, drawClickRec);
                 graphicspath.AddEllipse(x_endNew - drawClickRec / 2, y_endNew - drawClickRec / 2, drawClickRec, drawClickRec);
                 canvas.DrawPath(paint, graphicspath);
+                graphicspath.Dispose();
             }
             else
                 paint.Color = drawIRobjColor;
@@ -498,6 +501,7 @@ namespace IRImageView
             //显示名称
             if (showObjName) drawName(canvas, paint, obj, new PointF(x_start, y_start));
             canvas.DrawPath(paint, gp);
+            gp.Dispose();
             //显示最低最高温度
             if (obj.Tempobj.ShowMark)
             {
@@ -559,6 +563,7 @@ namespace IRImageView
                 graphicspath.AddEllipse(x_startNew - drawClickRec / 2, y_startNew - drawClickRec / 2, drawClickRec, drawClickRec);
                 graphicspath.AddEllipse(x_endNew - drawClickRec / 2, y_endNew - drawClickRec / 2, drawClickRec, drawClickRec);
                 canvas.DrawPath(paint, graphicspath);
+                graphicspath.Dispose();
             }
             else
                 paint.Color = drawIRobjColor;
@@ -615,6 +620,8 @@ namespace IRImageView
             textformat.LineAlignment = StringAlignment.Near;
             canvas.DrawString(str, drawFont, textBrush, offectpoint, textformat);
             canvas.Transform = oldmatrix;
+            oldmatrix.Dispose();
+            matrix.Dispose();
 
         }
         /// <summary>

@@ -215,6 +215,7 @@ namespace IRImageView.DrawIRObj
                     isselect = 1000;
                 }
             }
+            graphics2.Dispose();
 
 
             return new MouseSelectType(pst, isselect);

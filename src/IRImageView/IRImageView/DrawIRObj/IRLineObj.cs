@@ -179,6 +179,7 @@ namespace IRImageView.DrawIRObj
             graphicspath.AddLines(startlistpoint.ToArray());
 
             PointF[] ppp = graphicspath.PathPoints;
+            graphicspath.Dispose();
             return base.getAllPoint();
         }
             
@@ -201,6 +202,8 @@ namespace IRImageView.DrawIRObj
             float endX = this.endX;
             float endY = this.endY;
             float temprecsize = recsize / 2;
+            rectLine.Width = recsize;
+            rectLine.Height = recsize;
             rectLine.X = (startX - temprecsize); rectLine.Y = (startY - temprecsize);
             if (rectLine.Contains(x, y))
             {
@@ -221,8 +224,6 @@ namespace IRImageView.DrawIRObj
 
                     if (allpoint == null)
                         getAllPoint();
-                    rectLine.Width = recsize;
-                    rectLine.Height = recsize;
                     foreach (PointF mypoint in allpoint)
                     {
                         rectLine.X = mypoint.X - temprecsize; rectLine.Y = mypoint.Y - temprecsize;

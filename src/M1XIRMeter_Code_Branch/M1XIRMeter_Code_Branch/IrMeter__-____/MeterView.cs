@@ -483,7 +483,9 @@ namespace IRImageView {
                 if (IRtransparency < 0) IRtransparency = 0;
                 if (IRtransparency > 255) IRtransparency = 255;
                 if (IRtransparencyImage != null) {
+                    Bitmap old = IRtransparencyImage;
                     IRtransparencyImage = SetBitmapAlpha(IRtransparencyImage, IRtransparency);
+                    old.Dispose();
                     this.Invalidate();
                 }
             }
@@ -680,7 +682,7 @@ namespace IRImageView {
     /// </summary>
     public float TextSize {
         get { return drawFont.Size; }
-        set { drawFont = new System.Drawing.Font("Arial", value);  this.Invalidate();  }
+        set { drawFont.Dispose(); drawFont = new System.Drawing.Font("Arial", value);  this.Invalidate();  }
     }
     #endregion
     #region 绘图过程回调函数

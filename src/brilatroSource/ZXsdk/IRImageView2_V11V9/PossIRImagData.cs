@@ -49,9 +49,13 @@ namespace IRImageView
                 //设置对象的名字索引   
                 int index = getDrawIndex(obj.Type);
                 obj.setName(index);
+                onDrawOver(obj);//回调绘制完成
             }
-
-            onDrawOver(obj);//回调绘制完成
+            else if (clickObj == obj)
+            {
+                clickObj = null;//没有添加的对象不能被选中
+                selectobj = null;
+            }
         }
         //获取一个可以用的索引
         private int getDrawIndex(IRObjType type)
@@ -79,6 +83,10 @@ namespace IRImageView
             {
                 updataObj = true;
                 baseAllDrawList.Remove(obj);                
+                if (clickObj == obj)
+                    clickObj = null;
+                if (selectobj == obj)
+                    selectobj = null;
                 onDeleteObj(obj);
                 this.Invalidate();
             }
@@ -585,7 +593,8 @@ namespace IRImageView
         }
         public void setClickObjParameter(float ess)
         {
-            setObjParameter(clickObj, ess, clickObj.Tempobj.Dist, clickObj.Tempobj.Offset, clickObj.Tempobj.Env, clickObj.Tempobj.Humid, clickObj.Tempobj.Reflec);
+            if (clickObj != null)
+                setObjParameter(clickObj, ess, clickObj.Tempobj.Dist, clickObj.Tempobj.Offset, clickObj.Tempobj.Env, clickObj.Tempobj.Humid, clickObj.Tempobj.Reflec);
         }
         public virtual void setObjParameter(IRDrawBaseObj obj, float ess, float dist, float offset, float env, float humid, float reflec)
         {            
@@ -743,7 +752,7 @@ namespace IRImageView
         /// <param name="y"></param>
         public void updataSelectObjPos(int x, int y)
         {
-            if (clickObj != null)
+            if (clickObj != null && !clickObj.Islock)
             {
                 switch (clickObj.Type)
                 {

@@ -165,6 +165,8 @@ namespace IRImageView.DrawIRObj
             mouthDownEndY = endY;
 
             float halfrecsize = recsize / 2;
+            rectLine.Width = recsize;
+            rectLine.Height = recsize;
             rectLine.X = startX - halfrecsize;
             rectLine.Y = startY - halfrecsize;
             if (rectLine.Contains(x, y))
@@ -185,8 +187,6 @@ namespace IRImageView.DrawIRObj
                 {
                     if (allpoint == null)
                         getAllPoint();
-                    rectLine.Width = recsize;
-                    rectLine.Height = recsize;
                     foreach (PointF p in allpoint)
                     {
                         rectLine.X = p.X - halfrecsize;
