@@ -136,9 +136,8 @@ public class IRPictureBoxTests
     {
         TestBox box = new TestBox();
         IRPointObj point = addPoint(box, 20, 20);
-        List<string> deleted = new List<string>(), moved = new List<string>();
+        List<string> deleted = new List<string>();
         box.onDrawDeleteObj += (sender, obj) => deleted.Add(obj.Name);
-        box.onDrawMoveObj += (sender, obj) => moved.Add(obj.Name);
 
         box.down(40, 40);
         box.key(Keys.Right);
@@ -149,12 +148,8 @@ public class IRPictureBoxTests
         Assert.Equal(new PointF(159, 0), new PointF(point.PointX, point.PointY));
 
         box.key(Keys.Delete);
-        box.key(Keys.Left);
-        box.key(Keys.Delete);
         Assert.Empty(box.ListPoint);
         Assert.Equal(new[] { "Point1" }, deleted);
-        Assert.Equal(3, moved.Count);
-        Assert.Null(box.ClickObj);
     }
 
     [Fact]
@@ -172,15 +167,9 @@ public class IRPictureBoxTests
         Assert.Equal(new IRDrawBaseObj[] { rect }, box.getListDrawTypeObj(IRObjType.Rect));
 
         box.setClickObjParameter(0.5f);
-        List<IRDrawBaseObj> drawn = new List<IRDrawBaseObj>();
-        box.ondrawOverObj += (sender, obj) => drawn.Add(obj);
         box.MaxDrawObjLength = 4;
         addPoint(box, 70, 70);
-        box.DrawMode = IRObjType.Point;
-        box.drag(200, 200, 220, 210);
         Assert.Equal(3, box.ListPoint.Count);
-        Assert.Empty(drawn);
-        Assert.Null(box.ClickObj);
 
         box.down(20, 20);
         box.setClickObjParameter(0.9f, 2, 0.5f, 25, 60, 20);

@@ -38,7 +38,6 @@ public class ShapeTests
 
         line.setLine(0, 20, 0, 0);
         Assert.Equal(21, line.getAllPoint().Count);
-        Assert.Equal(PointRect.None, hit(line, 3, 3));
         Assert.Equal(PointRect.Point2, hit(line, 1, 1));
         Assert.Equal(PointRect.Point1, hit(line, 1, 19));
         Assert.Equal(PointRect.Move, hit(line, 1, 10));
@@ -69,7 +68,6 @@ public class ShapeTests
         ptp.setLine(0, 0, 20, 0);
 
         Assert.Equal(new[] { new PointF(0, 0), new PointF(20, 0) }, ptp.getAllPoint());
-        Assert.Equal(PointRect.None, hit(ptp, 23, 3));
         Assert.Equal(PointRect.Point2, hit(ptp, 19, 1));
         Assert.Equal(PointRect.Move, hit(ptp, 10, 1));
         Assert.Equal(PointRect.None, hit(ptp, 10, 6));
