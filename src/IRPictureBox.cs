@@ -37,7 +37,7 @@ namespace IRImageView
         /// <param name="canvas"></param>
         private void drawAllImage(Graphics canvas, RectangleF imagerect, bool drawIRimageRect)
         {
-            paint.Width = (float)lineWith;
+            paint.Width = lineWith;
 
             //设置高质量,低速度呈现平滑程度 
             canvas.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -261,7 +261,7 @@ namespace IRImageView
                         canvas.DrawImage(irColorBmp, imagerect.Right - irColorBmp.Width - 10, imagerect.Top + (imagerect.Height - irColorBmp.Height) / 2);
                     }
                 }
-                paint.Width = (float)lineWith;
+                paint.Width = lineWith;
                 if (showGPS && gpsAddress != null)
                 {
                     paint.Color = gpsTextColor;
@@ -600,7 +600,7 @@ namespace IRImageView
             //求出斜率
             float k = (point2.X - point1.X) / (point2.Y - point1.Y);
             //求反正切值
-            float jiao = (float)Math.Atan((double)k);
+            float jiao = (float)Math.Atan(k);
             //获得角度值 弧度除以Math.PI再乘以180 
             float angle = (float)(90 - jiao * 180 / Math.PI);
             System.Drawing.Drawing2D.Matrix oldmatrix = canvas.Transform;

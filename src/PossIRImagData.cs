@@ -358,8 +358,8 @@ namespace IRImageView
             {
                 if (imageShowType != 1 && showDrawObj)//用于显示选择框
                 {
-                    float datax = (float)((e.X - IrImageRect.Left) / IrImageRect.Width * iRImageWith);
-                    float datay = (float)((e.Y - IrImageRect.Top) / IrImageRect.Height * irImageHight);
+                    float datax = (e.X - IrImageRect.Left) / IrImageRect.Width * iRImageWith;
+                    float datay = (e.Y - IrImageRect.Top) / IrImageRect.Height * irImageHight;
                     selectobj = containsObj((int)datax, (int)datay);
                 }
                 PossCursor(selectobj);
@@ -448,8 +448,8 @@ namespace IRImageView
             if (e.Button == MouseButtons.Left)
             {
                 RectangleF currnetRect = this.IrImageRect;
-                float datax = (float)((e.X - currnetRect.Left) / currnetRect.Width * iRImageWith);
-                float datay = (float)((e.Y - currnetRect.Top) / currnetRect.Height * irImageHight);
+                float datax = (e.X - currnetRect.Left) / currnetRect.Width * iRImageWith;
+                float datay = (e.Y - currnetRect.Top) / currnetRect.Height * irImageHight;
 
                 switch (type)
                 {

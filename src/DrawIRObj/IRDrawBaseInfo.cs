@@ -137,7 +137,7 @@ namespace IRImageView.DrawIRObj
                 {
                     if (hasPoint(j,i))
                     {
-                        allpoint.Add(new Point((int)j, (int)i));
+                        allpoint.Add(new Point(j, i));
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace IRImageView.DrawIRObj
         {
             graphics.Reset();
             graphics.AddLines(userPoint2Point());
-            return containsPoint((float)x, (float)y);
+            return containsPoint(x, y);
         }
 
         /// <summary>

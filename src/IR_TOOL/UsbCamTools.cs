@@ -133,7 +133,7 @@ namespace IRImageView
 
                 // 将capfilter和grabber连接起来
                 hr = this.captureGraphBuilder.RenderStream(PinCategory.Preview,
-                                                       MediaType.Video, (Object)capFilter, sampleGrabber as IBaseFilter, null);
+                                                       MediaType.Video, capFilter, sampleGrabber as IBaseFilter, null);
                 DsError.ThrowExceptionForHR(hr);
 
                 // 保存视频信息
