@@ -382,7 +382,6 @@ namespace IRImageView
                 {
                     paint.Color = maxTempColor;
                     PointF maxpoint = obj.Tempobj.MaxTempPoint;
-                    bool isCount = true;
                     string temp = tempToString(obj.Tempobj.MaxTemp);
                     PointF ptm = getNewPoint(maxpoint.X, maxpoint.Y, imagerect);
                     DrawMarkPoint(canvas, ptm, paint);
@@ -393,7 +392,6 @@ namespace IRImageView
 
                     paint.Color = minTempColor;
                     PointF minpoint = obj.Tempobj.MinTempPoint;
-                    bool isCount = true;
                     PointF ptn = getNewPoint(minpoint.X, minpoint.Y, imagerect);
                     DrawMarkPoint(canvas, ptn, paint);
                     if (showTemp) DrawTemp(canvas, imagerect, paint, ptn.X, ptn.Y, tempToString(obj.Tempobj.MinTemp));
@@ -509,7 +507,6 @@ namespace IRImageView
                 {
                     paint.Color = maxTempColor;
                     PointF maxpoint = obj.Tempobj.MaxTempPoint;
-                    bool isCount = true;
                     string temp = tempToString(obj.Tempobj.MaxTemp);
                     PointF ptm = getNewPoint(maxpoint.X, maxpoint.Y, imagerect);
                     DrawMarkPoint(canvas, ptm, paint);
@@ -519,7 +516,6 @@ namespace IRImageView
                 {
                     paint.Color = minTempColor;
                     PointF minpoint = obj.Tempobj.MinTempPoint;
-                    bool isCount = true;
                     PointF ptn = getNewPoint(minpoint.X, minpoint.Y, imagerect);
                     DrawMarkPoint(canvas, ptn, paint);
                     if (showTemp) DrawTemp(canvas, imagerect, paint, ptn.X, ptn.Y, tempToString(obj.Tempobj.MinTemp));

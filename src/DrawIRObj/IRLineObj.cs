@@ -172,14 +172,6 @@ namespace IRImageView.DrawIRObj
                     index++;
                 }
             }
-            List<Point> startlistpoint = new List<Point>();
-            startlistpoint.Add(new Point((int)startX, (int)startY));
-            startlistpoint.Add(new Point((int)endX, (int)endY));
-            System.Drawing.Drawing2D.GraphicsPath graphicspath = new System.Drawing.Drawing2D.GraphicsPath();
-            graphicspath.AddLines(startlistpoint.ToArray());
-
-            PointF[] ppp = graphicspath.PathPoints;
-            graphicspath.Dispose();
             return base.getAllPoint();
         }
             
@@ -197,10 +189,6 @@ namespace IRImageView.DrawIRObj
             mouthDownStartY = this.startY;
             mouthDownEndX = this.endX;
             mouthDownEndY = this.endY;
-            float startX = this.startX;
-            float startY = this.startY;
-            float endX = this.endX;
-            float endY = this.endY;
             float temprecsize = recsize / 2;
             rectLine.Width = recsize;
             rectLine.Height = recsize;

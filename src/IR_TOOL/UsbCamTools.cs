@@ -277,10 +277,6 @@ namespace IRImageView
             hr = videoStreamConfig.GetFormat(out mediaType);
             DsError.ThrowExceptionForHR(hr);
 
-            // copy out the videoinfoheader
-            VideoInfoHeader v = new VideoInfoHeader();
-            Marshal.PtrToStructure(mediaType.formatPtr, v);
-
             // if overriding the framerate, set the frame rate
             if (iFrameRate > 0)
             {
