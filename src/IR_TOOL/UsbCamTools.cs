@@ -299,10 +299,10 @@ namespace IRImageView
             switch (this.videoDataType)
             {
                 case VideoMode.YUY2:
-                    mediaType.subType = new Guid("32595559-0000-0010-8000-00aa00389b71");
+                    mediaType.subType = MediaSubType.YUY2;
                     break;
                 case VideoMode.MJPG:
-                    mediaType.subType = new Guid("47504a4d-0000-0010-8000-00aa00389b71");
+                    mediaType.subType = MediaSubType.MJPG;
                     break;
             }
 

@@ -195,6 +195,7 @@ namespace DirectShowLib
     public static class MediaSubType
     {
         public static readonly Guid YUY2 = new Guid("32595559-0000-0010-8000-00aa00389b71");
+        public static readonly Guid MJPG = new Guid("47504a4d-0000-0010-8000-00aa00389b71");
     }
 
     public static class FormatType
