@@ -61,15 +61,15 @@ namespace IRImageView
         private int getDrawIndex(IRObjType type)
         {
             int index = 1;
-            List<int> hd = new List<int>();
+            List<int> usedIndexes = new List<int>();
             foreach (IRDrawBaseObj obj in this.baseAllDrawList)
             {
                 if (obj.Type == type)
-                    hd.Add(obj.Index);
+                    usedIndexes.Add(obj.Index);
             }
-            foreach (int i in hd)
+            foreach (int i in usedIndexes)
             {
-                if (hd.Contains(index))
+                if (usedIndexes.Contains(index))
                     index++;
                 else
                     break;

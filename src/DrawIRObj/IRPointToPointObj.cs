@@ -150,10 +150,10 @@ namespace IRImageView.DrawIRObj
                     index++;
                 }
             }
-            List<PointF> l = new List<PointF>();
-            l.Add(new PointF(t_startX, t_startY));
-            l.Add(new PointF(t_endX, t_endY));
-            return l;
+            List<PointF> endPoints = new List<PointF>();
+            endPoints.Add(new PointF(t_startX, t_startY));
+            endPoints.Add(new PointF(t_endX, t_endY));
+            return endPoints;
         }
         public override bool isContainsPoint(float x, float y)
         {

@@ -425,29 +425,29 @@ namespace IRImageView
         /// <returns></returns>
         unsafe public int BufferCB(double SampleTime, IntPtr pBuffer, int BufferLen)
         {
-            byte[] ss = new byte[BufferLen];
-            using (UnmanagedMemoryStream stream = new UnmanagedMemoryStream((byte*)pBuffer, ss.Length))
+            byte[] bytes = new byte[BufferLen];
+            using (UnmanagedMemoryStream stream = new UnmanagedMemoryStream((byte*)pBuffer, bytes.Length))
             {
-                stream.Read(ss, 0, ss.Length);
+                stream.Read(bytes, 0, bytes.Length);
             }
 
             if (IrRawEvent != null)
             {
-                IrRawEvent(this, ss);
+                IrRawEvent(this, bytes);
             }
 
             Bitmap bitmap;
             if (isVisible)
             {
 
-                bitmap = uvcService.YUY2RGB(ss, _previewWidth, _previewHeight);
+                bitmap = uvcService.YUY2RGB(bytes, _previewWidth, _previewHeight);
             }
             else
             {
                 lock (lockObj)
                 {
                     byte[] src;
-                    bitmap = uvcService.GetIRBmp(ss, out src, IRPalette.IronRed);
+                    bitmap = uvcService.GetIRBmp(bytes, out src, IRPalette.IronRed);
                 }
             }
 
